@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
-using extension;
-using System.Defines;
 
 public enum BallRotationController
 {
@@ -201,7 +199,7 @@ public class Ball : BaseBehaviour
 
     void Reset()
     {
-        pathGizmosColor = CollectionExtension.randomColor;
+        pathGizmosColor = Util.RandomColor;
         GroundRaycastMask = LayerMask.NameToLayer("Everything");
     }
 

@@ -186,6 +186,6 @@ public class BonusTime : MonoBehaviour
 
     void Reset()
     {
-        pathGizmosColor = CollectionExtension.randomColor;
+        pathGizmosColor = Util.RandomColor;
     }
 }

@@ -70,11 +70,12 @@ public class Checkpoint : MonoBehaviour
     #region Activator
     void Activator_OnPlayerEnter(Collider arg0)
     {
-        // The guard checks playerAlreadyActivated, but nothing shown ever sets it to true.
         if (playerAlreadyActivated || !arg0.CompareTag(PLAYER_TAG))
         {
             return;
         }
+
+        playerAlreadyActivated = true;
 
         if (OnPlayerEnter != null)
         {
@@ -110,7 +111,7 @@ public class Checkpoint : MonoBehaviour
 
     void Reset()
     {
-        gizmosColor = CollectionExtension.randomColor;
+        gizmosColor = Util.RandomColor;
 
         targetGameObject = gameObject;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DestroyGameObject : MonoBehaviour {
 
-  void start() {
+  void Start() {
 
    // Destroying the GameObject also removes all of its children.
    Destroy( gameObject); 

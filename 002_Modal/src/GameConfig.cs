@@ -2,12 +2,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Modal;
-using Modal.Actions.Click;
 using UnityEngine.EventSystems;
 using System;
 using DG.Tweening;
-using VoxelBusters.NativePlugins;
-using System.Defines.Extensions;
 using RSG;
 
 

@@ -310,6 +310,7 @@ public class GameManager : SceneSingleton<GameManager>
             return;
         }
 
+        paused = !newState;
         Time.timeScale = (newState ? 1 : 0);
     }
 

@@ -101,7 +101,7 @@ public class ScenarioNode : MonoBehaviour
 
     void ResetColor()
     {
-        gismozColor = CollectionExtension.randomColor;
+        gismozColor = Util.RandomColor;
     }
 
     void OnDrawGizmos()

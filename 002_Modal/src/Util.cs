@@ -34,4 +34,13 @@ public static class Util
 
         return array[UnityEngine.Random.Range(0, length)];
     }
+
+    public static void Each<T>(this IEnumerable<T> source, System.Action<T> action)
+    {
+        foreach (var item in source)
+            action(item);
+    }
+
+    public static bool Has<T>(this T value, T flag) where T : System.Enum
+        => value.HasFlag(flag);
 }

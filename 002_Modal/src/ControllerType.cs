@@ -1,0 +1,5 @@
+public enum ControllerType
+{
+    TouchScreen,
+    Keyboard
+}

@@ -1,0 +1,8 @@
+public enum GameState
+{
+    Initializing,
+    Running,
+    InCheckpoint,
+    Gameover,
+    Restarting
+}

@@ -1,0 +1,9 @@
+namespace Modal
+{
+    public enum MessageType
+    {
+        Ok,
+        YesNo,
+        OkCancel
+    }
+}
