@@ -15,14 +15,15 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCirc, OutCirc, InOutCirc }
+    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCirc, OutCirc, InOutCirc }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
     public class Tween
     {
         internal Object target;
-        internal float duration, delay, elapsed, born;
+        internal float duration, delay, elapsed;
+        internal int born;
         internal bool unscaled, speedBased, started, complete, killed;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
@@ -69,7 +70,7 @@ namespace DG.Tweening
             void Update()
             {
                 foreach (var t in tweens.ToArray())
-                    if (t.born != Time.unscaledTime && !t.Advance()) tweens.Remove(t);
+                    if (t.born != Time.frameCount && !t.Advance()) tweens.Remove(t);
             }
         }
 
@@ -100,7 +101,7 @@ namespace DG.Tweening
                 host = new GameObject("[DOTween]", typeof(Runner));
                 Object.DontDestroyOnLoad(host);
             }
-            var tween = new Tweener { target = target, duration = duration, start = start, apply = apply, born = Time.unscaledTime };
+            var tween = new Tweener { target = target, duration = duration, start = start, apply = apply, born = Time.frameCount };
             tweens.Add(tween);
             return tween;
         }

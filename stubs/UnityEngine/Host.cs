@@ -22,6 +22,7 @@ namespace UnityEngine
             Input.up.Clear();
             Input.mousePosition = Input.acceleration = Vector3.zero;
             isMobilePlatform = isConsolePlatform = false;
+            AudioListener.volume = 1;
             SetScreen(1920, 1080);
             log.Clear();
         }

@@ -16,7 +16,8 @@ public class iTween
     GameObject target;
     string type, onComplete;
     Hashtable args;
-    float time, delay, elapsed, born;
+    float time, delay, elapsed;
+    int born;
     bool linear, started, killed;
     LoopType loop;
     Action start;
@@ -29,7 +30,7 @@ public class iTween
         void Update()
         {
             foreach (var t in tweens.ToArray())
-                if (t.born != Time.unscaledTime && !t.Advance()) tweens.Remove(t);
+                if (t.born != Time.frameCount && !t.Advance()) tweens.Remove(t);
         }
     }
 
@@ -102,7 +103,7 @@ public class iTween
             }
         tweens.Add(new iTween
         {
-            target = target, type = type, args = h, start = start, apply = apply, born = Time.unscaledTime,
+            target = target, type = type, args = h, start = start, apply = apply, born = Time.frameCount,
             time = F(h["time"], 1), delay = F(h["delay"], 0), onComplete = h["oncomplete"] as string,
             linear = h["easetype"]?.ToString() == "linear",
             loop = h["looptype"] == null ? LoopType.none : (LoopType)Enum.Parse(typeof(LoopType), h["looptype"].ToString(), true)
