@@ -32,17 +32,23 @@ static class Program
 
     // ---- Menu (build index 0) ----
 
+    static MainMenu ShowMenu()
+    {
+        var menu = Object.FindObjectOfType<MainMenu>();
+        Say("menu: total time left " + menu.totalTimeLeft.ToString("0.0"));
+        foreach (var node in Object.FindObjectsOfType<ScenarioNode>())
+        {
+            Say("menu: " + node.LevelConfig.name + (node.ToEnable[0].activeSelf ? " finished" : " not finished"));
+        }
+        return menu;
+    }
+
     static void PlayMenu()
     {
         Host.LoadScene("Menu");
         Host.Step();
 
-        var menu = Object.FindObjectOfType<MainMenu>();
-        Say("menu: total time left " + menu.totalTimeLeft);
-        foreach (var node in Object.FindObjectsOfType<ScenarioNode>())
-        {
-            Say("menu: " + node.LevelConfig.name + (node.ToEnable[0].activeSelf ? " finished" : " not finished"));
-        }
+        var menu = ShowMenu();
 
         ConfigUI.Instance.SetControllerType("keyboard");
         Say("settings: controller " + ConfigUI.Instance.controllerType);
@@ -59,7 +65,9 @@ static class Program
         Say("menu: the camera snapped to " + camera.position);
 
         menu.PerformCreditsTour();
-        Host.Run(12);
+        Host.Run(3.5f);
+        Say("menu: the credits tour passes " + camera.position);
+        Host.Run(8);
         Say("menu: the credits tour ended at " + camera.position);
 
         Say("menu: opening " + Database.instance.LevelConfigs[0].name);
@@ -127,7 +135,8 @@ static class Program
         var second = manager.currentCheckpoint;
         Host.TriggerEnter(second.activator.GetComponent<Collider>(), ballCollider);
         Host.Run(3);
-        Say("level: refused the paid level, back in the menu: " + (Object.FindObjectOfType<MainMenu>() != null));
+        Say("level: refused the paid level, back in the menu");
+        ShowMenu();
     }
 
     // ---- The runner ("load", "menufree") ----
