@@ -1,5 +1,6 @@
 // The scenes the scripts load, built in code from the game's own components as the host's part of
 // the Unity player (scenes are not files here). The start and the tests load them through Host.
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -119,26 +120,32 @@ public static class Scenes
         var ui = Add<InGameUI0>("InGameUI");
         ui.mainCam = camera;
         var textures = Enumerable.Range(0, 3).Select(n => new Texture { name = "frame " + n }).ToArray();
-        foreach (var field in typeof(InGameUI0).GetFields().Where(f => f.FieldType == typeof(TextMesh)))
-        {
-            field.SetValue(ui, Add<TextMesh>(field.Name, ui.transform));
-        }
-        foreach (var field in typeof(InGameUI0).GetFields().Where(f => f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform)))
-        {
-            var part = Add<Transform>(field.Name, ui.transform);
-            field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)part : part.gameObject);
-        }
-        foreach (var field in typeof(InGameUI0).GetFields().Where(f => f.FieldType == typeof(Texture[])))
-        {
-            field.SetValue(ui, textures);
-        }
+        var fields = typeof(InGameUI0).GetFields();
         var buttons = new[] { "ResumeBtn", "HomeBtn", "RetryBtn", "JumpBtn", "kunaiBtn", "shurikenBtn", "SwordBtn", "PauseBtn" };
         for (int n = 0; n < buttons.Length; n++)
         {
-            var button = Add<BoxCollider>(buttons[n], ui.transform, new Vector3(-6 + n * 1.5f, -4, 0));
-            var render = typeof(InGameUI0).GetField(buttons[n].Replace("Btn", "BtnRender").Replace("resume", "Resume"), System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
-            render?.SetValue(ui, button.gameObject.AddComponent<MeshRenderer>());
+            var button = Add<MeshRenderer>(buttons[n], ui.transform, new Vector3(-6 + n * 1.5f, -4, 0));
+            button.gameObject.AddComponent<BoxCollider>();
+            fields.FirstOrDefault(f => string.Equals(f.Name, buttons[n] + "Render", StringComparison.OrdinalIgnoreCase))?.SetValue(ui, button);
         }
+        foreach (var field in fields)
+        {
+            if (field.FieldType == typeof(TextMesh))
+            {
+                field.SetValue(ui, Add<TextMesh>(field.Name, ui.transform));
+            }
+            else if (field.FieldType == typeof(Texture[]))
+            {
+                field.SetValue(ui, textures);
+            }
+            else if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
+            {
+                var part = ui.transform.Cast<Transform>().FirstOrDefault(t => string.Equals(t.name, field.Name, StringComparison.OrdinalIgnoreCase)) ?? Add<Transform>(field.Name, ui.transform);
+                field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)part : part.gameObject);
+            }
+        }
+        ui.ResumeMenu.SetActive(false);
+        ui.scoreBoardMenu.SetActive(false);
 
         var player = Add<PlayerController>("Player", null, new Vector3(-4, 0, 0));
         player.gameObject.AddComponent<Rigidbody>();
