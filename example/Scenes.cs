@@ -40,11 +40,6 @@ public static class Scenes
         var actionbar = Add<RectTransform>("PlayerActionbar");
         actionbar.gameObject.AddComponent<CanvasGroup>();
 
-        var menu = Add<MainMenu>("MainMenu");
-        Host.Set(menu, "targetCamera", camera);
-        Host.Set(menu, "playerActionbar", actionbar);
-        Host.Set(menu, "creditsTour", new[] { Add<Transform>("Credits A", null, new Vector3(5, 5, -10)), Add<Transform>("Credits B", null, new Vector3(15, 5, -10)) });
-
         var levels = Database.instance.LevelConfigs;
         for (int n = 0; n < levels.Count; n++)
         {
@@ -55,6 +50,12 @@ public static class Scenes
             node.ToEnable = new[] { new GameObject("Finished mark") };
             node.ToEnable[0].transform.SetParent(node.transform, false);
         }
+
+        // After the nodes, so that their Start loads each level's progress before MainMenu sums it.
+        var menu = Add<MainMenu>("MainMenu");
+        Host.Set(menu, "targetCamera", camera);
+        Host.Set(menu, "playerActionbar", actionbar);
+        Host.Set(menu, "creditsTour", new[] { Add<Transform>("Credits A", null, new Vector3(5, 5, -10)), Add<Transform>("Credits B", null, new Vector3(15, 5, -10)) });
 
         var config = Add<ConfigUI>("ConfigUI");
         Host.Set(config, "parentConfigUI", config.gameObject);
