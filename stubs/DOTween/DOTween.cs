@@ -15,9 +15,9 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCirc, OutCirc, InOutCirc }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum Ease { InOutSine, OutQuad, InCirc }
+    public enum PathType { CatmullRom }
+    public enum PathMode { Full3D }
 
     public class Tween
     {
@@ -46,7 +46,6 @@ namespace DG.Tweening
             float p = duration > 0 ? Math.Min(1, (elapsed - delay) / duration) : 1;
             apply(ease switch
             {
-                Ease.Linear => p,
                 Ease.InOutSine => (1 - MathF.Cos(MathF.PI * p)) / 2,
                 Ease.InCirc => 1 - MathF.Sqrt(1 - p * p),
                 _ => 1 - (1 - p) * (1 - p)

@@ -9,7 +9,6 @@ namespace Foundation.Databinding
     {
         public string Name;
         public object Value;
-        public object Sender;
     }
 
     public abstract class ObservableBehaviour : MonoBehaviour
@@ -19,7 +18,7 @@ namespace Foundation.Databinding
         protected virtual void Awake() { }
 
         public virtual void NotifyProperty(string memberName, object paramater) =>
-            OnBindingUpdate?.Invoke(new ObservableMessage { Name = memberName, Value = paramater, Sender = this });
+            OnBindingUpdate?.Invoke(new ObservableMessage { Name = memberName, Value = paramater });
     }
 
     public abstract class ObservableScriptableObject : ScriptableObject
@@ -27,7 +26,7 @@ namespace Foundation.Databinding
         public event Action<ObservableMessage> OnBindingUpdate;
 
         public virtual void NotifyProperty(string memberName, object paramater) =>
-            OnBindingUpdate?.Invoke(new ObservableMessage { Name = memberName, Value = paramater, Sender = this });
+            OnBindingUpdate?.Invoke(new ObservableMessage { Name = memberName, Value = paramater });
     }
 }
 

@@ -6,7 +6,7 @@ namespace UnityEngine
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     public class ContextMenuItemAttribute : Attribute { public ContextMenuItemAttribute(string name, string function) { } }
-    public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
+    public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } }
     public class DisallowMultipleComponent : Attribute { }
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class HideInInspector : Attribute { }
@@ -18,9 +18,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [field: SerializeField] public float volume { get; set; } = 1;
-        [field: SerializeField] public AudioClip clip { get; set; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Debug.Log(System.FormattableString.Invariant($"{gameObject.name} plays {clip.name} at {volume * volumeScale}"));
         public void Stop() => Debug.Log(gameObject.name + " stops");

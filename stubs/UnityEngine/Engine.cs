@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -34,14 +33,13 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
     }
 
     internal static class Engine
     {
         internal class Invocation { internal MonoBehaviour owner; internal string name; internal float due, rate; }
 
-        internal static int lastId, building;
+        internal static int building;
         internal static GameObject owner;
         internal static readonly List<Object> all = new List<Object>();
         internal static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();

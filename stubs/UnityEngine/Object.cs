@@ -9,7 +9,6 @@ namespace UnityEngine
 #pragma warning disable CS0660, CS0661
     public class Object
     {
-        internal readonly int id = ++Engine.lastId;
         internal bool destroyed, isAsset;
         internal string m_Name = "";
 
@@ -20,9 +19,6 @@ namespace UnityEngine
             get => this is Component c ? c.go.m_Name : m_Name;
             set { if (this is Component c) c.go.m_Name = value; else m_Name = value; }
         }
-
-        public int GetInstanceID() => id;
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
         public static bool operator ==(Object x, Object y) => !x ? !y : (object)x == y;
         public static bool operator !=(Object x, Object y) => !(x == y);
@@ -79,7 +75,7 @@ namespace UnityEngine
                 return transform;
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var t in new[] { r.m_Type0, r.m_Type1 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             return Engine.Add(this, componentType);
         }
@@ -150,14 +146,12 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, due = Time.time + time, rate = repeatRate });
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => (object)i.owner == this && i.name == methodName);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => (object)i.owner == this);
 
         public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
             var s = (ScriptableObject)Activator.CreateInstance(type, true);

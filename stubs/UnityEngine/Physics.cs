@@ -54,28 +54,21 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
         [field: SerializeField] public Vector3 velocity { get; set; }
         [field: SerializeField] public Vector3 angularVelocity { get; set; }
         [field: SerializeField] public bool isKinematic { get; set; }
-        [field: SerializeField] public bool useGravity { get; set; } = true;
         [field: SerializeField] public float mass { get; set; } = 1;
         [field: SerializeField] public float maxAngularVelocity { get; set; } = 7;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) =>
-            angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(torque, mode), maxAngularVelocity);
+        public void AddTorque(Vector3 torque) =>
+            angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(torque, ForceMode.Force), maxAngularVelocity);
 
-        Vector3 Change(Vector3 f, ForceMode mode) => mode switch
-        {
-            ForceMode.Force => f * Time.fixedDeltaTime / mass,
-            ForceMode.Acceleration => f * Time.fixedDeltaTime,
-            ForceMode.Impulse => f / mass,
-            _ => f,
-        };
+        Vector3 Change(Vector3 f, ForceMode mode) => mode == ForceMode.Impulse ? f / mass : f * Time.fixedDeltaTime / mass;
     }
 
     public class Collision
@@ -83,17 +76,12 @@ namespace UnityEngine
         internal Collision(Collider collider, Vector3 relativeVelocity) { this.collider = collider; this.relativeVelocity = relativeVelocity; }
         public Collider collider { get; }
         public Vector3 relativeVelocity { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.GetComponent<Rigidbody>();
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider ? collider.transform : null;
     }
 
     public static class Physics
@@ -103,8 +91,8 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) =>
             Cast(origin, direction, maxDistance, layerMask, out _);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) =>
-            Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) =>
+            Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
 
         static bool Cast(Vector3 o, Vector3 d, float max, int mask, out RaycastHit hit)
         {
@@ -115,7 +103,7 @@ namespace UnityEngine
                 if (!c.enabled || (mask & 1 << c.gameObject.layer) == 0) continue;
                 float t = c.Hit(o, d);
                 if (t >= 0 && t <= max && (hit.collider == null || t < hit.distance))
-                    hit = new RaycastHit { collider = c, point = o + d * t, distance = t };
+                    hit = new RaycastHit { collider = c, distance = t };
             }
             return hit.collider != null;
         }

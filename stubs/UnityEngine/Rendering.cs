@@ -9,14 +9,12 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public float aspect => Screen.width / (float)Screen.height;
-        [field: SerializeField] public bool orthographic { get; set; } = true;
         [field: SerializeField] public float orthographicSize { get; set; } = 5;
 
         public Ray ScreenPointToRay(Vector3 pos)

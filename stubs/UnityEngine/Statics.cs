@@ -19,10 +19,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27, Space = 32, A = 97, B, D = 100, N = 110, S = 115, W = 119,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323
     }
 
     public static class Input
@@ -35,8 +33,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         public static float GetAxis(string axisName) => axisName switch
@@ -50,15 +46,12 @@ namespace UnityEngine
             Math.Clamp((GetKey(p1) ? 1 : 0) + (GetKey(p2) ? 1 : 0) - (GetKey(n1) ? 1 : 0) - (GetKey(n2) ? 1 : 0), -1, 1);
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, Android = 11, PS4 = 25 }
-
     public static class Application
     {
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isMobilePlatform => Host.isMobilePlatform;
         public static bool isConsolePlatform => Host.isConsolePlatform;
-        public static RuntimePlatform platform => isMobilePlatform ? RuntimePlatform.Android : isConsolePlatform ? RuntimePlatform.PS4 : RuntimePlatform.WindowsPlayer;
         public static void OpenURL(string url) => Engine.Log("OpenURL " + url);
         public static void LoadLevel(string name) => Engine.RequestLoad(name);
         public static AsyncOperation LoadLevelAsync(string levelName) => Engine.RequestLoad(levelName);
@@ -69,10 +62,8 @@ namespace UnityEngine
         public static bool isDebugBuild => false;
         public static void Log(object message) => Engine.Log($"{message}");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         public static void LogError(object message, Object context) => Log(message);
         public static void LogErrorFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 }

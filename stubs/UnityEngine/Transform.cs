@@ -15,9 +15,7 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get => lpos; set => lpos = value; }
-        public Quaternion localRotation { get => lrot; set => lrot = value; }
         public Vector3 localScale { get => lscale; set => lscale = value; }
-        public Vector3 localEulerAngles { get => lrot.eulerAngles; set => lrot = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -60,7 +58,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT ? parentT.children.IndexOf(this) : 0;
         public void SetAsLastSibling()
         {
             if (!parentT) return;

@@ -35,8 +35,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] float m_Alpha = 1;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public float alpha { get => m_Alpha; set => m_Alpha = value; }
     }
 }

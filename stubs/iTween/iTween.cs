@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class iTween
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeOutExpo }
-    public enum LoopType { none, loop, pingPong }
+    public enum EaseType { easeInSine }
+    public enum LoopType { none, pingPong }
 
     static readonly List<iTween> tweens = new List<iTween>();
     static GameObject host;
@@ -117,8 +117,7 @@ public class iTween
         if (elapsed < delay) return true;
         if (!started) { started = true; start(); }
         float p = time > 0 ? (elapsed - delay) / time : 1;
-        if (loop == LoopType.loop) p %= 1;
-        else if (loop == LoopType.pingPong) p = 1 - Math.Abs(1 - p % 2);
+        if (loop == LoopType.pingPong) p = 1 - Math.Abs(1 - p % 2);
         else p = Math.Min(p, 1);
         apply(linear ? p : (1 - MathF.Cos(MathF.PI * p)) / 2);
         if (loop != LoopType.none || p < 1) return true;
