@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: assets read once from <base>/Resources/<name>.json (format in host.md).
+// Stand-in for Unity's Resources: assets read once from <base>/Resources/<name>.json, a ScriptableObject ("type", "fields") or a GameObject tree ("components", "children"; {"ref": "child/path"} links inside it).
 using System;
 using System.Collections;
 using System.Collections.Generic;
