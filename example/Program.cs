@@ -54,13 +54,8 @@ static class Program
         Say("settings: controller " + ConfigUI.Instance.controllerType);
 
         var camera = Camera.main.transform;
-        Host.MoveMouse(new Vector3(900, 500, 0));
-        Host.Press(KeyCode.Mouse0);
-        Host.Step();
-        Host.MoveMouse(new Vector3(700, 500, 0));
-        Host.Step();
+        Scenes.Drag(-200);
         Say("menu: dragged the camera to " + camera.position);
-        Host.Release(KeyCode.Mouse0);
         Host.Run(3);
         Say("menu: the camera snapped to " + camera.position);
 

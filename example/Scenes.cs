@@ -23,6 +23,15 @@ public static class Scenes
         return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
     }
 
+    static Camera MainCamera()
+    {
+        var camera = Add<Camera>("Main Camera", null, new Vector3(0, 0, -10));
+        camera.gameObject.tag = "MainCamera";
+        return camera;
+    }
+
+    static Texture[] Frames(int count) => Enumerable.Range(0, count).Select(n => new Texture { name = "frame " + n }).ToArray();
+
     public static Collider Trigger(string name, string tag, Transform parent = null)
     {
         var trigger = Add<BoxCollider>(name, parent);
@@ -33,8 +42,7 @@ public static class Scenes
 
     public static void BuildMenu()
     {
-        var camera = Add<Camera>("Main Camera", null, new Vector3(0, 0, -10));
-        camera.gameObject.tag = "MainCamera";
+        var camera = MainCamera();
         Add<Lean.LeanTouch>("LeanTouch");
 
         var actionbar = Add<RectTransform>("PlayerActionbar");
@@ -104,8 +112,7 @@ public static class Scenes
 
     public static void BuildRunner()
     {
-        var camera = Add<Camera>("Main Camera", null, new Vector3(0, 0, -10));
-        camera.gameObject.tag = "MainCamera";
+        var camera = MainCamera();
 
         var sound = Add<SoundController>("SoundController");
         foreach (var clip in new[] { "clickSound", "singleJumpSound", "attack1Sound", "weaponThrowSound", "coinHitSound", "pickUpSound" })
@@ -120,7 +127,7 @@ public static class Scenes
 
         var ui = Add<InGameUI0>("InGameUI");
         ui.mainCam = camera;
-        var textures = Enumerable.Range(0, 3).Select(n => new Texture { name = "frame " + n }).ToArray();
+        var textures = Frames(3);
         var fields = typeof(InGameUI0).GetFields();
         var buttons = new[] { "ResumeBtn", "HomeBtn", "RetryBtn", "JumpBtn", "kunaiBtn", "shurikenBtn", "SwordBtn", "PauseBtn" };
         for (int n = 0; n < buttons.Length; n++)
@@ -154,7 +161,7 @@ public static class Scenes
         player.gameObject.AddComponent<BoxCollider>();
         Add<Transform>("player", player.transform);
         player.playerMaterial = new Material();
-        player.runTextures = player.jumpTexture = player.attackTexture = Enumerable.Range(0, 5).Select(n => new Texture { name = "frame " + n }).ToArray();
+        player.runTextures = player.jumpTexture = player.attackTexture = Frames(5);
         player.runAnimationSpeed = player.jumpAnimatedSpeed = 10;
         player.AttackAnimSpeed = 10;
         player.shootingTarget = Add<Transform>("Shooting target", player.transform);
@@ -180,5 +187,15 @@ public static class Scenes
         Host.Step();
         Host.Release(KeyCode.Mouse0);
         Host.Step();
+    }
+
+    public static void Drag(float dx)
+    {
+        Host.MoveMouse(new Vector3(900, 500, 0));
+        Host.Press(KeyCode.Mouse0);
+        Host.Step();
+        Host.MoveMouse(new Vector3(900 + dx, 500, 0));
+        Host.Step();
+        Host.Release(KeyCode.Mouse0);
     }
 }

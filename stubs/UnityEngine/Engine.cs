@@ -40,6 +40,7 @@ namespace UnityEngine
         internal class Invocation { internal MonoBehaviour owner; internal string name; internal float due, rate; }
 
         internal static int building;
+        static float fixedTime;
         internal static GameObject owner;
         internal static readonly List<Object> all = new List<Object>();
         internal static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();
@@ -352,13 +353,8 @@ namespace UnityEngine
 
         internal static void Load(string name)
         {
-            if (!scenes.TryGetValue(name, out var scene))
-            {
-                Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
             foreach (var g in all.OfType<GameObject>().Where(g => !g.transform.parentT && !g.keep && !g.isAsset).ToArray()) DestroyNow(g);
-            Defer(scene.build);
+            Defer(scenes[name].build);
         }
 
         static MonoBehaviour[] Behaviours() => all.OfType<MonoBehaviour>().ToArray();
@@ -377,7 +373,7 @@ namespace UnityEngine
 
             foreach (var b in Behaviours()) if (b.live && !b.started) { b.started = true; Call(b, "Start"); }
 
-            if (Time.timeScale > 0)
+            for (fixedTime += Time.m_DeltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
             {
                 Time.inFixed = true;
                 foreach (var b in Behaviours()) if (b.live && b.started) Call(b, "FixedUpdate");
@@ -413,6 +409,7 @@ namespace UnityEngine
             scenes.Clear();
             loads.Clear();
             building = 0;
+            fixedTime = 0;
         }
 
         internal static FieldInfo Field(Type type, string name)

@@ -64,15 +64,16 @@ namespace UnityEngine
         public static void CollisionEnter(Collider a, Collider b, Vector3 relativeVelocity) =>
             Contact("OnCollisionEnter", a, b, new Collision(b, relativeVelocity), new Collision(a, relativeVelocity));
 
-        static void Contact(string message, Component a, Component b, object toA, object toB)
+        static void Contact(string message, Collider a, Collider b, object toA, object toB)
         {
+            if (!a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) return;
             Send(a, message, toA);
             Send(b, message, toB);
         }
 
         static void Send(Component to, string message, object arg)
         {
-            foreach (var c in to.gameObject.comps.ToArray()) if (c is MonoBehaviour m && m.live) Engine.Call(m, message, arg);
+            foreach (var c in to.gameObject.comps.ToArray()) if (c is MonoBehaviour m && m.awoken) Engine.Call(m, message, arg);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque) =>
             angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(torque, ForceMode.Force), maxAngularVelocity);
 
-        Vector3 Change(Vector3 f, ForceMode mode) => mode == ForceMode.Impulse ? f / mass : f * Time.fixedDeltaTime / mass;
+        Vector3 Change(Vector3 f, ForceMode mode) => isKinematic ? Vector3.zero : mode == ForceMode.Impulse ? f / mass : f * Time.fixedDeltaTime / mass;
     }
 
     public class Collision

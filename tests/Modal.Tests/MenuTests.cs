@@ -16,16 +16,6 @@ public class MenuTests : World
         return Camera.main.transform;
     }
 
-    static void Drag(float dx)
-    {
-        Host.MoveMouse(new Vector3(900, 500, 0));
-        Host.Press(KeyCode.Mouse0);
-        Host.Step();
-        Host.MoveMouse(new Vector3(900 + dx, 500, 0));
-        Host.Step();
-        Host.Release(KeyCode.Mouse0);
-    }
-
     static ScenarioNode[] Nodes => Object.FindObjectsOfType<ScenarioNode>();
 
     [Fact]
@@ -54,11 +44,11 @@ public class MenuTests : World
         var camera = Menu();
         var blocker = new GameObject();
         Host.Set(Object.FindObjectOfType<MainMenu>(), "activeGameObjectsToBlockTouch", new[] { blocker });
-        Drag(-350);
+        Scenes.Drag(-350);
         Host.Run(1);
         Assert.Equal(0, camera.position.x);
         blocker.SetActive(false);
-        Drag(-350);
+        Scenes.Drag(-350);
         Assert.Equal(7, camera.position.x, 3);
         Host.Run(0.5f);
         Host.Press(KeyCode.Mouse0);
@@ -79,7 +69,7 @@ public class MenuTests : World
         Host.Run(3.1f);
         Assert.True(camera.position == new Vector3(5, 5, -10));
         Assert.False(group.interactable);
-        Drag(-350);
+        Scenes.Drag(-350);
         Nodes[0].Open();
         Assert.True(camera.position == new Vector3(5, 5, -10) && GameManager.currentLevelConfig == null);
         Host.Run(7);

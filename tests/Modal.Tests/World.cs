@@ -12,6 +12,8 @@ public abstract class World
         GameManager.currentLevelConfig = null;
         GameConfig.purchaseDialogAction = null;
         InGameUI0.showAD = null;
+        Lean.LeanTouch.OnFingerDrag = Lean.LeanTouch.OnFingerUp = null;
+        Lean.LeanTouch.Fingers.Clear();
         foreach (var field in new[] { typeof(Checkpoint).GetField("OnPlayerEnter", BindingFlags.NonPublic | BindingFlags.Static), typeof(Checkpoint).GetField("OnPlayerExit", BindingFlags.NonPublic | BindingFlags.Static), typeof(GameConfig).GetField("OnPurchaseDialogFinish", BindingFlags.NonPublic | BindingFlags.Static) })
         {
             field.SetValue(null, null);
