@@ -117,6 +117,12 @@ public class GameManager : SceneSingleton<GameManager>
         PreInitialize();
     }
 
+    void OnDestroy()
+    {
+        Checkpoint.OnPlayerEnter -= Checkpoint_OnPlayerEnter;
+        Checkpoint.OnPlayerExit -= Checkpoint_OnPlayerExit;
+    }
+
     void Update()
     {
         if (state != GameState.Running)

@@ -59,6 +59,12 @@ public class MainMenu : BaseBehaviour
         Lean.LeanTouch.OnFingerUp += LeanTouch_OnFingerUp;
     }
 
+    void OnDestroy()
+    {
+        Lean.LeanTouch.OnFingerDrag -= LeanTouch_OnFingerDrag;
+        Lean.LeanTouch.OnFingerUp -= LeanTouch_OnFingerUp;
+    }
+
     void Start()
     {
         foreach (var config in scenarioNodes.Select(node => node.LevelConfig).ToArray())

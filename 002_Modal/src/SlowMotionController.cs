@@ -2,11 +2,15 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// After delay seconds Time.timeScale becomes timeScale, and after duration more seconds it is back
-/// to 1. Both are counted in real time, so the slow motion does not stretch its own length.
+/// After delay seconds Time.timeScale becomes timeScale, and after duration more seconds, or when
+/// destroyed sooner, it is back to 1. Both are counted in real time, so the slow motion does not
+/// stretch its own length. A paused game (time scale 0) is left alone, and time goes back to 1 only
+/// while the time scale is still the one this slow motion set.
 /// </summary>
 public class SlowMotionController : MonoBehaviour
 {
+    float? m_TimeScale;
+
     public static void AddSlowMotion(float duration, float timeScale, float delay)
     {
         var controller = new GameObject("SlowMotionController", typeof(SlowMotionController)).GetComponent<SlowMotionController>();
@@ -18,12 +22,21 @@ public class SlowMotionController : MonoBehaviour
         for (float t = 0; t < delay; t += Time.unscaledDeltaTime)
             yield return null;
 
-        Time.timeScale = timeScale;
+        if (Time.timeScale != 0)
+        {
+            m_TimeScale = timeScale;
+            Time.timeScale = timeScale;
+        }
 
         for (float t = 0; t < duration; t += Time.unscaledDeltaTime)
             yield return null;
 
-        Time.timeScale = 1;
         Destroy(gameObject);
+    }
+
+    void OnDestroy()
+    {
+        if (Time.timeScale == m_TimeScale)
+            Time.timeScale = 1;
     }
 }

@@ -8,7 +8,7 @@ public class TiltController : BallController
     private RectTransform touchRegion;
 
     private float? m_VerticalThresholdCache;
-    private float? m_tiltSensibilityCache = 1;
+    private float? m_tiltSensibilityCache;
 
     [Expose]
     public float horizontalTilt { get; private set; }

@@ -10,7 +10,7 @@ namespace SimpleJSON
     {
         public virtual string Value { get; set; } = "";
         public virtual JSONNode this[string aKey] { get => new JSONNode(); set { } }
-        public virtual float AsFloat => float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : 0;
+        public virtual float AsFloat => float.TryParse(Value, NumberStyles.Float, CultureInfo.CurrentCulture, out var f) ? f : 0;
         public virtual bool AsBool => bool.TryParse(Value, out var b) && b;
 
         public static implicit operator JSONNode(string s) => new JSONNode { Value = s };

@@ -158,6 +158,7 @@ namespace UnityEngine
 
         internal static void Drop(Object o)
         {
+            if (o is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
             o.destroyed = true;
             all.Remove(o);
         }

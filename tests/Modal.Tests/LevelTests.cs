@@ -100,16 +100,17 @@ public class LevelTests : World
     public void TiltControl()
     {
         var rb = Play().ball.m_Rigidbody;
+        PlayerPrefs.SetFloat("tiltSensibility", 1.5f);
         var c = Tilt();
         Host.Press(KeyCode.LeftArrow);
         Host.Step();
-        Assert.Equal(-1, c.horizontalTilt);
+        Assert.Equal(-1.5f, c.horizontalTilt);
         Host.Release(KeyCode.LeftArrow);
         Host.isMobilePlatform = true;
         Host.SetAcceleration(new Vector3(0.5f, 0.05f, 0));
         Host.Run(0.1f);
-        Assert.Equal(0.5f, c.horizontalTilt);
-        Assert.Equal(0.05f, c.verticalTilt);
+        Assert.Equal(0.75f, c.horizontalTilt);
+        Assert.Equal(0.075f, c.verticalTilt, 4);
         Assert.True(rb.angularVelocity.z < 0);
     }
 
@@ -154,6 +155,31 @@ public class LevelTests : World
         Assert.NotNull(Object.FindObjectOfType<SceneTransition>());
         Host.Run(3);
         Assert.NotNull(Object.FindObjectOfType<MainMenu>());
+    }
+
+    [Fact]
+    public void PlayAgainFromMenu()
+    {
+        int asked = 0;
+        GameConfig.purchaseDialogAction = () => asked++;
+        GameManager m = null;
+        for (int play = 0; play < 2; play++)
+        {
+            if (m) m.QuitToMainMenu();
+            else Host.LoadScene("Menu");
+            Host.Step();
+            Object.FindObjectsOfType<ScenarioNode>()[0].Open();
+            Host.Run(5.6f);
+            m = GameManager.Instance;
+            var c = m.currentCheckpoint;
+            Host.TriggerEnter(Col(c.activator), Col(m.ball));
+            Host.TriggerEnter(Col(c.deactivator), Col(m.ball));
+            Assert.Same(Database.instance.LevelConfigs[1], GameManager.currentLevelConfig);
+            Assert.Same(c.nextCheckpoint, m.currentCheckpoint);
+        }
+        Host.Step();
+        Host.TriggerEnter(Col(m.currentCheckpoint.activator), Col(m.ball));
+        Assert.Equal(1, asked);
     }
 
     [Fact]

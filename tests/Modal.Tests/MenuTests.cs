@@ -165,6 +165,12 @@ public class MenuTests : World
         Host.Run(0.2f);
         Assert.Equal(1, Time.timeScale);
         Assert.Null(Object.FindObjectOfType<SlowMotionController>());
+        new GameObject("p").AddComponent<ApplyingSlowMotion>().desiredFreezeDuration = 1;
+        Host.Run(1.1f);
+        Time.timeScale = 0;
+        Host.Run(1);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Null(Object.FindObjectOfType<SlowMotionController>());
     }
 
     [Fact]
