@@ -103,7 +103,7 @@ public static class Scenes
         ball.GroundRaycastMask = LayerMask.NameToLayer("Everything");
         Add<KeyboardController>("KeyboardController");
 
-        var bonus = Add<BonusTime>("Bonus time", null, new Vector3(2, 3, 10));
+        Add<BonusTime>("Bonus time", null, new Vector3(2, 3, 10));
         var ui = Add<InGameUI>("InGameUI");
         var extraTime = Add<Text>("Extra time", ui.transform);
         Host.Set(ui, "m_ExtraTimeText", extraTime);
