@@ -156,10 +156,6 @@ static class Program
         Host.Step();
         Say("runner: coins " + InGameUI0.staticInstance.coins + ", kunai " + player.numberOfKunai);
 
-        while (player.textureSlideCounter > 1)
-        {
-            Host.Step();
-        }
         Host.Press(KeyCode.N);
         Host.Step();
         Host.Release(KeyCode.N);

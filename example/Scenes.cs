@@ -45,7 +45,7 @@ public static class Scenes
         var camera = MainCamera();
         Add<Lean.LeanTouch>("LeanTouch");
 
-        var actionbar = Add<RectTransform>("PlayerActionbar");
+        var actionbar = Add<RectTransform>("PlayerActionbar", Add<Transform>("Canvas", null, new Vector3(400, 300, 0)), new Vector3(400, 40, 0));
         actionbar.gameObject.AddComponent<CanvasGroup>();
 
         var levels = Database.instance.LevelConfigs;

@@ -160,7 +160,7 @@ public class Ball : BaseBehaviour
     }
 
 
-    void OnTriggerEnter(Component col)
+    void OnTriggerEnter(Collider col)
     {
         if (col.CompareTag("Kill")) {
             OnGetKilled();

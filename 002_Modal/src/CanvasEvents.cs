@@ -182,8 +182,8 @@ public static class CanvasEventExtension
 {
     static CanvasEvents GetCanvasEventScript (RectTransform rect)
     {
-        return rect.GetComponent<CanvasEvents> () ??
-        rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasEvents = rect.GetComponent<CanvasEvents> ();
+        return canvasEvents != null ? canvasEvents : rect.gameObject.AddComponent<CanvasEvents> ();
     }
 
     /// <summary>
@@ -240,9 +240,8 @@ public static class CanvasEventExtension
     /// </summary>
     public static void RemoveHandler (this RectTransform rect, PointerEvents pointerEvent, UnityAction<PointerEventData> callback)
     {
-        var canvasStuff =
-            rect.GetComponent<CanvasEvents> () ??
-            rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasStuff = rect.GetComponent<CanvasEvents> ();
+        if (canvasStuff == null) return;
             
         switch (pointerEvent)
         {
@@ -289,9 +288,7 @@ public static class CanvasEventExtension
     /// </summary>
     public static void AddHandler (this RectTransform rect, BaseEvents pointerEvent, UnityAction<BaseEventData> callback)
     {
-        var canvasStuff =
-            rect.GetComponent<CanvasEvents> () ??
-            rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasStuff = GetCanvasEventScript (rect);
 
         switch (pointerEvent)
         {
@@ -314,9 +311,8 @@ public static class CanvasEventExtension
 
     public static void RemoveHandler (this RectTransform rect, BaseEvents pointerEvent, UnityAction<BaseEventData> callback)
     {
-        var canvasStuff =
-            rect.GetComponent<CanvasEvents> () ??
-            rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasStuff = rect.GetComponent<CanvasEvents> ();
+        if (canvasStuff == null) return;
 
         switch (pointerEvent)
         {
@@ -342,18 +338,15 @@ public static class CanvasEventExtension
     /// </summary>
     public static void AddHandler (this RectTransform rect, AxisEvent pointerEvent, UnityAction<AxisEventData> callback)
     {
-        var canvasStuff =
-            rect.GetComponent<CanvasEvents> () ??
-            rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasStuff = GetCanvasEventScript (rect);
 
         canvasStuff.Move += callback;
     }
 
     public static void RemoveHandler (this RectTransform rect, AxisEvent pointerEvent, UnityAction<AxisEventData> callback)
     {
-        var canvasStuff =
-            rect.GetComponent<CanvasEvents> () ??
-            rect.gameObject.AddComponent<CanvasEvents> ();
+        var canvasStuff = rect.GetComponent<CanvasEvents> ();
+        if (canvasStuff == null) return;
 
         canvasStuff.Move -= callback;
     }

@@ -9,12 +9,12 @@ public class ChangeParent : MonoBehaviour {
 	/// <summary>
 	/// While the player is parented here, it moves along with this object.
 	/// </summary>
-	void OnTriggerEnter () {
-		player1.transform.parent=transform;
+	void OnTriggerEnter (Collider other) {
+		if (other.gameObject == player1) player1.transform.parent=transform;
 	}
 	
-	void OnTriggerExit () {
-		player1.transform.parent=null;
+	void OnTriggerExit (Collider other) {
+		if (other.gameObject == player1) player1.transform.parent=null;
 	}
 
  

@@ -21,7 +21,7 @@ public class DetectaJogador : MonoBehaviour
         TagsParaAtivar = new string[] { "Player" };
     }
 
-    void OnTriggerEnter(Component colisor)
+    void OnTriggerEnter(Collider colisor)
     {
         new WaitForFixedUpdate();
         // Only colliders whose tag is listed have an effect. Activation runs before deactivation,

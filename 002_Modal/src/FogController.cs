@@ -4,7 +4,7 @@ public class fog4 : MonoBehaviour
 {
     public bool onTrigger = true;
 
-    private void OnTriggerEnter(Component com)
+    private void OnTriggerEnter(Collider com)
     {
         if (onTrigger)
             RenderSettings.fogColor = Color.HSVToRGB(0.07f, 0.3f, 1);
@@ -16,7 +16,7 @@ public class fog5 : MonoBehaviour
 {
     public bool onTrigger = true;
 
-    private void OnTriggerEnter(Component com)
+    private void OnTriggerEnter(Collider com)
     {
         if (onTrigger)
             RenderSettings.fogColor = Color.HSVToRGB(0.08f, 0.45f, 1);
@@ -28,7 +28,7 @@ public class fog6 : MonoBehaviour
 {
     public bool onTrigger = true;
 
-    private void OnTriggerEnter(Component com)
+    private void OnTriggerEnter(Collider com)
     {
         if (onTrigger)
             RenderSettings.fogColor = Color.HSVToRGB(0.744f, 0.54f, 1);

@@ -106,12 +106,14 @@ public class GameManager : SceneSingleton<GameManager>
             currentLevelConfig = checkpoints[0].levelConfig;
         }
 
-        // If no checkpoint matches the chosen config, play starts from the first checkpoint.
+        // If no checkpoint matches the chosen config, play starts from the first checkpoint, with
+        // its config.
         currentCheckpoint = checkpoints.FirstOrDefault(s => s.levelConfig == currentLevelConfig) ?? checkpoints[0];
         if (currentCheckpoint == null)
         {
             return;
         }
+        currentLevelConfig = currentCheckpoint.levelConfig;
 
         SetupReferences();
         PreInitialize();
@@ -283,13 +285,12 @@ public class GameManager : SceneSingleton<GameManager>
 
     void Checkpoint_OnPlayerExit(Checkpoint checkpoint)
     {
-        if (state == GameState.Restarting)
+        if (state == GameState.Restarting || currentCheckpoint.nextCheckpoint == null)
         {
             return;
         }
 
-        // Leaving hands control to the next checkpoint. This assumes nextCheckpoint is set, which
-        // the enter handler has already checked.
+        // Leaving hands control to the next checkpoint; the last one has none to hand it to.
         currentCheckpoint.Deactivate();
 
         currentCheckpoint = currentCheckpoint.nextCheckpoint;
@@ -318,6 +319,11 @@ public class GameManager : SceneSingleton<GameManager>
 
         paused = !newState;
         Time.timeScale = (newState ? 1 : 0);
+
+        if (OnTogglePause != null)
+        {
+            OnTogglePause(paused);
+        }
     }
 
     public void Retry()
@@ -390,12 +396,12 @@ public class GameManager : SceneSingleton<GameManager>
     #region DEBUG
     public void QuitToMainMenu()
     {
-        Time.timeScale = 0f;
-
         if (state == GameState.Restarting || !Application.isPlaying)
         {
             return;
         }
+
+        Time.timeScale = 0f;
 
         TogglePause(true);
 

@@ -167,8 +167,8 @@ public class InGameUI0 : MonoBehaviour {
         {
             PlayerPrefs.SetInt("high", coins);
         }
-        // Escape toggles pause. Resuming always sets 1.5, whatever the speed was before.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Escape toggles pause until the game ends. Resuming always sets 1.5, whatever the speed was before.
+        if (Input.GetKeyDown(KeyCode.Escape) && !scoreBoardMenu.activeSelf)
         {
 			if (gameControllerChild.TimeScale > 0) 
 			{
@@ -183,6 +183,7 @@ public class InGameUI0 : MonoBehaviour {
 				pauseBtn.SetActive (true);
 				EnableUi();
 				gameControllerChild.TimeScale = 1.5f;
+				AudioListener.volume=1;
 			}
         }
         LockWaponsTexture();
@@ -288,8 +289,7 @@ public class InGameUI0 : MonoBehaviour {
 							ResumeMenu.SetActive (true);
 							pauseBtn.SetActive (false);
 							DisableUi();
-							// Pausing mutes all audio, and resume, home and retry paths restore it
-							// or reload the scene.
+							// Pausing mutes all audio, and the resume, home and retry paths restore it.
 							AudioListener.volume=0;
 						} 
                         break;
@@ -301,6 +301,7 @@ public class InGameUI0 : MonoBehaviour {
  						Application.LoadLevelAsync ("menufree");
                         break;
                     case "RetryBtn":
+						AudioListener.volume=1;
 						gameControllerChild.TimeScale = 1.5f;
                         Application.LoadLevel("load");
                         break;

@@ -139,7 +139,7 @@ public class MainMenu : BaseBehaviour
         // Stays set for the whole tour, which blocks touch panning and Open.
         buzy = true;
 
-        var previousPosY = playerActionbar.anchoredPosition.y;
+        var previousPosY = playerActionbar.position.y;
 
         var canvasGrounp = playerActionbar.GetComponent<CanvasGroup>();
 
@@ -194,7 +194,7 @@ public class MainMenu : BaseBehaviour
         }
         else
         {
-            hash["position"] = positions[0];
+            hash["position"] = positions.Length > 0 ? positions[0] : targetCamera.transform.position;
         }
 
         iTween.MoveTo(targetCamera.gameObject, hash);

@@ -93,7 +93,7 @@ public class NewLevelConfig : ObservableScriptableObject
 
             Save();
 
-            NotifyProperty("timeLeft", value);
+            NotifyProperty("timeLeft", m_timeLeft);
             NotifyProperty("totalTimeLeft", totalTimeLeft);
         }
     }

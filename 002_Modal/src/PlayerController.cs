@@ -69,6 +69,7 @@ public class PlayerController : MonoBehaviour
             if (presentPlayerState != playerStates.attack1 && presentPlayerState != playerStates.jump)
             {
                 presentPlayerState = playerStates.attack1;
+                textureSlideCounter = 0;
                 canShoot = true;
                 InGameUiChild.isSwordAttack = false;
             }
@@ -78,6 +79,7 @@ public class PlayerController : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.B) || InGameUiChild.isShurikenAttack)
         {
             presentPlayerState = playerStates.attack2;
+            textureSlideCounter = 0;
             canShoot1 = true;
             InGameUiChild.isShurikenAttack = false;
                      
@@ -85,6 +87,7 @@ public class PlayerController : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.N) || InGameUiChild.isKunaiAttack)
         {
             presentPlayerState = playerStates.attack3;
+            textureSlideCounter = 0;
             canShoot2 = true;
             InGameUiChild.isKunaiAttack = false;
         }

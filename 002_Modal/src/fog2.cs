@@ -4,7 +4,7 @@ public class fog2 : MonoBehaviour
 {
     public bool onTrigger = true;
 
-    private void OnTriggerEnter(Component com)
+    private void OnTriggerEnter(Collider com)
     {
         if (onTrigger)
         {

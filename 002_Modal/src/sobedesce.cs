@@ -14,10 +14,9 @@ public class sobedesce : MonoBehaviour {
 	void Update () {
 		if (posicaoY > transform.position.y) {
 			transform.eulerAngles = new Vector2(1,0);
-			if (posicaoY < transform.position.y){
-				transform.eulerAngles =  new Vector2(0,0);
-			}
-			posicaoY = transform.position.y;
+		} else if (posicaoY < transform.position.y){
+			transform.eulerAngles =  new Vector2(0,0);
 		}
+		posicaoY = transform.position.y;
 	}
 }

@@ -179,7 +179,9 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
         }
 
-        static bool Fits(ParameterInfo[] ps, Type arg) => ps.Length == 0 || arg != null && ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(arg);
+        // As in Unity, a contact message's parameter is declared as Collider or Collision exactly.
+        static bool Fits(ParameterInfo[] ps, Type arg) => ps.Length == 0 || arg != null && ps.Length == 1
+            && ps[0].ParameterType == (typeof(Collider).IsAssignableFrom(arg) ? typeof(Collider) : arg);
 
         // Serialized fields
 

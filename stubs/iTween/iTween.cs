@@ -15,7 +15,6 @@ public class iTween
 
     GameObject target;
     string type, onComplete;
-    Hashtable args;
     float time, delay, elapsed;
     int born;
     bool linear, started, killed;
@@ -96,14 +95,10 @@ public class iTween
             UnityEngine.Object.DontDestroyOnLoad(host);
         }
         foreach (var t in tweens)
-            if (t.target == target && t.type == type && !t.killed)
-            {
-                if (Same(t.args, h)) return;
-                t.killed = true;
-            }
+            if (t.target == target && t.type == type) t.killed = true;
         tweens.Add(new iTween
         {
-            target = target, type = type, args = h, start = start, apply = apply, born = Time.frameCount,
+            target = target, type = type, start = start, apply = apply, born = Time.frameCount,
             time = F(h["time"], 1), delay = F(h["delay"], 0), onComplete = h["oncomplete"] as string,
             linear = h["easetype"]?.ToString() == "linear",
             loop = h["looptype"] == null ? LoopType.none : (LoopType)Enum.Parse(typeof(LoopType), h["looptype"].ToString(), true)
@@ -156,13 +151,6 @@ public class iTween
         var h = new Hashtable();
         foreach (DictionaryEntry e in args) h[e.Key.ToString().ToLowerInvariant()] = e.Value;
         return h;
-    }
-
-    static bool Same(Hashtable a, Hashtable b)
-    {
-        if (a.Count != b.Count) return false;
-        foreach (DictionaryEntry e in a) if (!Equals(e.Value, b[e.Key])) return false;
-        return true;
     }
 
     static float F(object v, float fallback) => v == null ? fallback : Convert.ToSingle(v);

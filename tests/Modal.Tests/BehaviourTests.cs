@@ -55,7 +55,11 @@ public class BehaviourTests : World
         var platform = Scenes.Trigger("platform", "Untagged");
         var changer = platform.gameObject.AddComponent<ChangeParent>();
         Host.Step();
+        Host.TriggerEnter(platform, Scenes.Trigger("crate", "Untagged"));
+        Assert.Null(player.transform.parent);
         Host.TriggerEnter(platform, player);
+        Assert.Same(platform.transform, player.transform.parent);
+        Host.TriggerExit(platform, Scenes.Trigger("crate", "Untagged"));
         Assert.Same(platform.transform, player.transform.parent);
         Host.TriggerExit(platform, player);
         Assert.Null(player.transform.parent);
@@ -207,9 +211,14 @@ public class BehaviourTests : World
         Assert.Equal(90, GameObject.Find("g").transform.eulerAngles.y, 1);
         Assert.True(move.position == new Vector3(3, 3, 3));
         Assert.Equal(8, rise.velocity.y, 3);
-        rise.transform.position = Vector3.down;
         Host.Run(1);
-        Assert.True(rise.transform.eulerAngles == new Vector3(1, 0, 0) && drift.position.x < 0.005f);
+        Assert.True(drift.position.x < 0.005f);
+        foreach (var (y, tilt) in new[] { (2f, 0f), (1f, 1f), (1.5f, 0f) })
+        {
+            rise.transform.position = new Vector3(0, y, 0);
+            Host.Step();
+            Assert.Equal(tilt, rise.transform.eulerAngles.x, 3);
+        }
     }
 
     [Fact]

@@ -69,12 +69,14 @@ public class MenuTests : World
         Host.Run(3.1f);
         Assert.True(camera.position == new Vector3(5, 5, -10));
         Assert.False(group.interactable);
+        Assert.Equal(-50, group.transform.position.y, 3);
         Scenes.Drag(-350);
         Nodes[0].Open();
         Assert.True(camera.position == new Vector3(5, 5, -10) && GameManager.currentLevelConfig == null);
         Host.Run(7);
         Assert.True(camera.position == new Vector3(0, 0, -10));
         Assert.True(group.interactable);
+        Assert.Equal(40, group.transform.position.y, 3);
     }
 
     [Fact]

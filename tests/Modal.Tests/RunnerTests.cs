@@ -59,14 +59,14 @@ public class RunnerTests : World
         Assert.Equal(0, N("KunaiPickUp") + N("ShurikenPickUp") + N("Coin"));
 
         Ground();
-        p.textureSlideCounter = 0;
+        p.textureSlideCounter = 9;
         ui.isSwordAttack = true;
         Host.Run(0.5f);
         Assert.True(Logged("plays attack1"));
         Assert.Equal(S.run, PlayerController.presentPlayerState);
         foreach (var k in new[] { KeyCode.N, KeyCode.B })
         {
-            p.textureSlideCounter = 0;
+            p.textureSlideCounter = 9;
             Key(k);
             Host.Run(0.5f);
         }
@@ -95,7 +95,6 @@ public class RunnerTests : World
 
         Scenes.Click("JumpBtn");
         Assert.True(ui.isJump);
-        p.textureSlideCounter = 0;
         Scenes.Click("kunaiBtn");
         Scenes.Click("shurikenBtn");
         Assert.Equal(S.run, PlayerController.presentPlayerState);
@@ -119,6 +118,22 @@ public class RunnerTests : World
         Assert.Equal(0, ads);
         Host.Run(0.2f);
         Assert.Equal(1, ads);
+        Key(KeyCode.Escape);
+        Assert.Equal((false, 1.5f), (ui.ResumeMenu.activeSelf, gc.TimeScale));
+    }
+
+    [Fact]
+    public void PauseButtonMutesUntilResumedOrRetried()
+    {
+        foreach (var resume in new System.Action[] { () => Key(KeyCode.Escape), () => Scenes.Click("RetryBtn") })
+        {
+            Scenes.Click("PauseBtn");
+            Assert.Equal(0f, AudioListener.volume);
+            resume();
+            Assert.Equal(1f, AudioListener.volume);
+        }
+        Host.Step();
+        Assert.NotSame(ui, InGameUI0.staticInstance);
     }
 
     [Fact]
@@ -126,7 +141,6 @@ public class RunnerTests : World
     {
         foreach (var k in new[] { KeyCode.N, KeyCode.B })
         {
-            p.textureSlideCounter = 0;
             Key(k);
             Host.Run(0.5f);
         }
@@ -136,7 +150,6 @@ public class RunnerTests : World
         Ground();
         Key(KeyCode.Space);
         Hit("Enemy");
-        p.textureSlideCounter = 0;
         Key(KeyCode.N);
         Hit("Enemy");
         Assert.Equal(98, PlayerController.playerHealthCount);
