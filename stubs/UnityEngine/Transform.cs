@@ -108,7 +108,5 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         internal RectTransform() { }
-
-        public Vector2 anchoredPosition { get => new Vector2(lpos.x, lpos.y); set => lpos = new Vector3(value.x, value.y, lpos.z); }
     }
 }
