@@ -23,7 +23,6 @@ public class DetectaJogador : MonoBehaviour
 
     void OnTriggerEnter(Collider colisor)
     {
-        new WaitForFixedUpdate();
         // Only colliders whose tag is listed have an effect. Activation runs before deactivation,
         // so an object in both lists ends up inactive.
         if (!TagsParaAtivar.Contains(colisor.tag)) return;

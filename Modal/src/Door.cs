@@ -143,10 +143,6 @@ public class Door : BaseBehaviour
             // isOpen.
             doorTransform.DOMoveY(openedPosition.position.y, movimentSpeed, false).SetSpeedBased();
         }
-        else
-        {
-
-        }
     }
 
     public void Close()
@@ -154,10 +150,6 @@ public class Door : BaseBehaviour
         if (doorTransform && closedPosition)
         {
             doorTransform.DOMoveY(closedPosition.position.y, movimentSpeed, false).SetSpeedBased();
-        }
-        else
-        {
-
         }
     }
 }
