@@ -177,9 +177,8 @@ public class PlayerController : MonoBehaviour
 
                 // The sword hit spawns the shuriken prefab, hides it and removes it after 0.1 s,
                 // so it acts as a brief invisible hitbox.
-                GameObject newKill= Instantiate(shuriken, shootingTarget.position, shootingTarget.rotation)as GameObject;
+                GameObject newKill= Instantiate(shuriken, shootingTarget.position, shootingTarget.rotation);
                 SoundController.Static.PlayAttack1();
-                canShoot = false;
                 Destroy(newKill, 0.1f);
                 newKill.GetComponent<Renderer>().enabled = false;
                 
@@ -197,13 +196,12 @@ public class PlayerController : MonoBehaviour
          playerMaterial.mainTexture = attackTexture[Mathf.RoundToInt(textureSlideCounter)];
             textureSlideCounter += AttackAnimSpeed * Time.deltaTime;
             // Without shuriken the animation still plays, but nothing is thrown.
-            if (textureSlideCounter >= 3 && canShoot1 == true && numberOfShuriken > 0)
+            if (textureSlideCounter >= 3 && canShoot1 && numberOfShuriken > 0)
             {
                 canShoot1 = false;
                 Instantiate(shuriken, shootingTarget.position, shootingTarget.rotation);
                 numberOfShuriken -= 1;
                 SoundController.Static.playWeaponThrow();
-                canShoot1 = false;
 
             }
         }
@@ -219,7 +217,7 @@ public class PlayerController : MonoBehaviour
         {
         playerMaterial.mainTexture = attackTexture[Mathf.RoundToInt(textureSlideCounter)];
         textureSlideCounter += AttackAnimSpeed * Time.deltaTime;
-        if (textureSlideCounter >= 3 && canShoot2 == true && numberOfKunai > 0)
+        if (textureSlideCounter >= 3 && canShoot2 && numberOfKunai > 0)
             {
             
                canShoot2 = false;
@@ -248,11 +246,11 @@ public class PlayerController : MonoBehaviour
     {
         // Enemies kill only while running; jumping or attacking passes through them. The 100-point
         // loss sends health to 0 or below.
-        if(incoming.GetComponent<Collider>().name.Contains("Enemy") && presentPlayerState == playerStates.run)
+        if(incoming.name.Contains("Enemy") && presentPlayerState == playerStates.run)
         {
             playerHealthCount -= 100f;
             InGameUiChild.InGameKills = 0;
-			GameObject on = Instantiate(deadEffect, transform.position - new Vector3(0,Random.Range(0f,2f),0),transform.rotation)as GameObject;
+			Instantiate(deadEffect, transform.position - new Vector3(0,Random.Range(0f,2f),0),transform.rotation);
 			Destroy(GameObject.Find("player"));
             Destroy(this.gameObject,0.1f);
             
