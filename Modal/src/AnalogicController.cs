@@ -33,7 +33,7 @@ public class AnalogicController : BallController {
         // The rest point is captured once here, and every drag is measured against it.
         startPosition = thumbstick.position;
 
-        touchRegion.AddHandler(PointerEvents.OnPointerDown, TouchRegion_OnPointerClick);
+        touchRegion.AddHandler(PointerEvents.OnPointerDown, TouchRegion_OnPointerDown);
         thumbstick.AddHandler(PointerEvents.OnBeginDrag, Thumbstick_OnBeginDrag);
         thumbstick.AddHandler(PointerEvents.OnDrag, Thumbstick_OnDrag);
         thumbstick.AddHandler(PointerEvents.OnEndDrag, Thumbstick_OnEndDrag);
@@ -48,7 +48,7 @@ public class AnalogicController : BallController {
         }
     }
 
-    private void TouchRegion_OnPointerClick(PointerEventData arg) {
+    private void TouchRegion_OnPointerDown(PointerEventData arg) {
         if (canControl && ball) {
             ball.Jump();
         }

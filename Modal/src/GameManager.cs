@@ -164,7 +164,7 @@ public class GameManager : SceneSingleton<GameManager>
     {
         // Only the current checkpoint's level stays active.
         SceneSingleton<SceneMaster>.Instance.Checkpoints
-            .Where(scene => scene != currentCheckpoint)
+            .Where(checkpoint => checkpoint != currentCheckpoint)
             .Each(checkpoint => checkpoint.Deactivate());
 
         currentCheckpoint.Activate();

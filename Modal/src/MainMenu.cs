@@ -104,7 +104,7 @@ public class MainMenu : BaseBehaviour
 
             // Picks the active node nearest by x only. First() throws if no active node has a
             // camera position.
-            var posx = scenarioNodes.Where(node => node.CameraPosition != null && node.gameObject.activeSelf).Select(node => node.CameraPosition).OrderBy(tranf => Mathf.Abs(tranf.position.x - targetCamera.transform.position.x)).First().position;
+            var nearestPosition = scenarioNodes.Where(node => node.CameraPosition != null && node.gameObject.activeSelf).Select(node => node.CameraPosition).OrderBy(tranf => Mathf.Abs(tranf.position.x - targetCamera.transform.position.x)).First().position;
 
             if (tween != null && tween.IsPlaying())
             {
@@ -112,7 +112,7 @@ public class MainMenu : BaseBehaviour
             }
 
             // Speed based: 7 units per second, so a longer snap takes longer.
-            tween = targetCamera.transform.DOMove(posx, 7).SetSpeedBased();
+            tween = targetCamera.transform.DOMove(nearestPosition, 7).SetSpeedBased();
 
         }).Done();
     }
